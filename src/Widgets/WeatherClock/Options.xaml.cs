@@ -109,8 +109,10 @@ namespace FenleFen.Widgets.WeatherClock {
         private void LocationBox_KeyDown(object sender, KeyEventArgs e) {
             if (e.Key == Key.Return && !string.IsNullOrEmpty(LocationBox.Text)) {
                 // The lookup runs on its own thread so the window keeps responding while the
-                // provider is queried. An empty box starts no search.
-                System.Threading.ThreadStart childref = new System.Threading.ThreadStart(() => { GetLocation(LocationBox.Text); });
+                // provider is queried. An empty box starts no search. The text is read here, on
+                // the thread that owns the box.
+                string text = LocationBox.Text;
+                System.Threading.ThreadStart childref = new System.Threading.ThreadStart(() => { GetLocation(text); });
                 System.Threading.Thread searchThread = new System.Threading.Thread(childref);
                 searchThread.SetApartmentState(System.Threading.ApartmentState.STA);
                 searchThread.Start();
@@ -278,7 +280,8 @@ namespace FenleFen.Widgets.WeatherClock {
 
         private void Button_Click(object sender, RoutedEventArgs e) {
             if (!string.IsNullOrEmpty(LocationBox.Text)) {
-                System.Threading.ThreadStart childref = new System.Threading.ThreadStart(() => { GetLocation(LocationBox.Text); });
+                string text = LocationBox.Text;
+                System.Threading.ThreadStart childref = new System.Threading.ThreadStart(() => { GetLocation(text); });
                 System.Threading.Thread searchThread = new System.Threading.Thread(childref);
                 searchThread.SetApartmentState(System.Threading.ApartmentState.STA);
                 searchThread.Start();
