@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace FenleFen
+{
+    public partial class App : Application
+    {
+    }
+}
