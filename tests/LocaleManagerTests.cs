@@ -18,7 +18,7 @@ namespace FenleFen.Tests
 
             Assert.Equal("en-US", LocaleManager.GetLocaleName(file));
             Assert.Equal("English (United States)", LocaleManager.GetLocaleFriendlyName(file));
-            Assert.Equal("FenleFen", LocaleManager.GetLocaleAuthor(widgetFolder, "en-US"));
+            Assert.Equal("the developers", LocaleManager.GetLocaleAuthor(widgetFolder, "en-US"));
         }
 
         [Fact]
