@@ -131,9 +131,10 @@ namespace FenleFen.Widgets.WeatherClock
 
             trayIcon.Visible = sett.enableTrayIcon;
 
-            bool glass = sett.enableGlass && DwmManager.IsGlassAvailable();
+            bool glassAvailable = DwmManager.IsGlassAvailable();
+            bool glass = sett.enableGlass && glassAvailable;
             LayoutRoot.Background = glass ? Brushes.Transparent : Brushes.DarkSlateGray;
-            if (DwmManager.IsGlassAvailable()) DwmManager.ExtendGlass(window, glass);
+            if (glassAvailable) DwmManager.ExtendGlass(window, glass);
 
             if (locale != null) Resources.MergedDictionaries.Remove(locale);
             using (FileStream stream = File.OpenRead(path + @"\Widgets\WeatherClock\Localization\" + sett.locale + ".xaml"))
