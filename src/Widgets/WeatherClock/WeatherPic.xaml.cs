@@ -30,12 +30,18 @@ namespace FenleFen.Widgets.WeatherClock
 		public void SetWeatherState(int n)
 		{
 			lastAnim = n;
+			// The previous state's layers, sizes and hidden main picture are cleared first, as the
+			// AnimN_In methods do.
+			Resetlayers();
+			Image.Opacity = 1;
 			switch (n )
 			{
 				case 1:
+					Image.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "m_weather_01.png"));
 					break;
 				case 3:
 					{
+						Image.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "m_weather_01.png"));
 						Layer1.Opacity = 1;
 						// The Uri constructor needs an absolute path here, so
 						// WeatherClockWidget.path must be rooted.
@@ -53,6 +59,7 @@ namespace FenleFen.Widgets.WeatherClock
 					break;
 				case 4:
 					{
+						Image.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "m_weather_01.png"));
 						Layer1.Opacity = 1;
 						Layer1.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "cloud_3.png"));
 						Layer1.Margin = new Thickness(60, 50, 0, 0);
@@ -70,6 +77,7 @@ namespace FenleFen.Widgets.WeatherClock
 					break;
 				case 6:
 					{
+						Image.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "m_weather_01.png"));
 						Layer1.Opacity = 1;
 						Layer1.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "cloud_4.png"));
 						Layer1.Margin = new Thickness(20, 50, 0, 0);
@@ -133,6 +141,7 @@ namespace FenleFen.Widgets.WeatherClock
 						Image.Width = 90;
 						Image.Height = 88;
 						Image.Margin = new Thickness(30, 0, 0, 0);
+						Image.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "m_weather_01.png"));
 						Layer1.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "cloud_8.png"));
 						Layer1.Margin = new Thickness(0, 45, 0, 0);
 						Layer1.Width = 100;
@@ -400,6 +409,7 @@ namespace FenleFen.Widgets.WeatherClock
 			Image.Width = 90;
 			Image.Height = 88;
 			Image.Margin = new Thickness(30, 0, 0, 0);
+			Image.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "m_weather_01.png"));
 			Layer1.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "cloud_8.png"));
 			Layer1.Margin = new Thickness(0, 45, 0, 0);
 			Layer1.Width = 100;
