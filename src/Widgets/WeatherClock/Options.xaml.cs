@@ -55,8 +55,7 @@ namespace FenleFen.Widgets.WeatherClock {
                     widget.weatherTimer_Tick(null, EventArgs.Empty);
                 }
 
-                // The old index may be left over from an earlier search whose items have since
-                // been cleared, so it is checked against the current count before use.
+                // The old index is checked against the current count before use.
                 if (_selectedIndex > -1 && _selectedIndex < SearchResults.Children.Count)
                     ((LocationItem)SearchResults.Children[_selectedIndex]).Selected = false;
 
@@ -69,13 +68,16 @@ namespace FenleFen.Widgets.WeatherClock {
         /// the provider lookup runs on the worker thread.
         /// </summary>
         private void GetLocation(string l) {
-            results.Clear();
             SearchProgress.Dispatcher.Invoke((System.Action)(() => {
                 SearchProgress.Visibility = System.Windows.Visibility.Visible;
             }));
 
+            // A new search clears the selection too, so clicking the result at the old index selects
+            // the new place.
             SearchResults.Dispatcher.Invoke((System.Action)(() => {
+                results.Clear();
                 SearchResults.Children.Clear();
+                _selectedIndex = -1;
             }));
 
             var result = widget.currentProvider.GetLocation(l);
@@ -90,9 +92,9 @@ namespace FenleFen.Widgets.WeatherClock {
                     // added.
                     li.Order = SearchResults.Children.Count;
                     li.MouseLeftButtonDown += new MouseButtonEventHandler(item_MouseLeftButtonDown);
+                    results.Add(location);
                     SearchResults.Children.Add(li);
                 }));
-                results.Add(location);
             }
 
             SearchProgress.Dispatcher.Invoke((System.Action)(() => {
@@ -225,7 +227,9 @@ namespace FenleFen.Widgets.WeatherClock {
             WeatherClockWidget.sett.autostart = (bool)AutostartCheckBox.IsChecked;
             WeatherClockWidget.sett.topmost = (bool)TopMostCheckBox.IsChecked;
             WeatherClockWidget.sett.position = PositionComboBox.SelectedIndex;
-            WeatherClockWidget.sett.locale = localeCodes[LangComboBox.SelectedIndex];
+            // With no language selected, the saved locale is kept.
+            if (LangComboBox.SelectedIndex > -1)
+                WeatherClockWidget.sett.locale = localeCodes[LangComboBox.SelectedIndex];
             WeatherClockWidget.sett.enableGlass = (bool)AeroGlassCheckBox.IsChecked;
             WeatherClockWidget.sett.enableWeather = (bool)WeatherCheckBox.IsChecked;
             WeatherClockWidget.sett.enableWeatherAnimation = (bool)WeatherAnimationCheckBox.IsChecked;
@@ -257,17 +261,15 @@ namespace FenleFen.Widgets.WeatherClock {
             // path, and it is removed when the box is cleared. Registry errors are ignored.
             if ((bool)AutostartCheckBox.IsChecked) {
                 try {
-                    RegistryKey Key = Registry.CurrentUser.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree).OpenSubKey("Microsoft").OpenSubKey("Windows").OpenSubKey("CurrentVersion").OpenSubKey("Run", true);
-                    Key.SetValue("HTC Home 2", System.Reflection.Assembly.GetExecutingAssembly().Location ?? "", RegistryValueKind.String);
-                    Key.Close();
+                    using (RegistryKey Key = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true))
+                        Key.SetValue("HTC Home 2", System.Reflection.Assembly.GetExecutingAssembly().Location ?? "", RegistryValueKind.String);
                 } catch {
                 }
             } else {
                 try {
-                    RegistryKey Key = Registry.CurrentUser.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree).OpenSubKey("Microsoft").OpenSubKey("Windows").OpenSubKey("CurrentVersion").OpenSubKey("Run", true);
                     // With false, a missing value causes no exception.
-                    Key.DeleteValue("HTC Home 2", false);
-                    Key.Close();
+                    using (RegistryKey Key = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true))
+                        Key.DeleteValue("HTC Home 2", false);
                 } catch {
                 }
             }
