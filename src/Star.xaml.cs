@@ -32,13 +32,16 @@ namespace FenleFen
             Canvas.SetLeft(this, rand.Next(-50, (int)stageWidth));
             Canvas.SetTop(this, rand.Next(-50, (int)stageHeight));
             this.Opacity = 0;
-            // Each frame adds or subtracts this step. Next(10) gives 0 to 9, so the step runs from
-            // 0 up to 9/800, about 0.011 opacity per frame.
-            speed = rand.Next(10) / 800d;
+            // Each frame adds or subtracts this step. Next(1, 10) gives 1 to 9, so the step runs
+            // from 1/800 up to 9/800, about 0.011 opacity per frame, and never stands still.
+            speed = rand.Next(1, 10) / 800d;
 
             if (!IsInDesignMode())
             {
-                System.Windows.Media.CompositionTarget.Rendering += MoveRaindrop;
+                // Subscribed only while the star is on screen, so a star cleared from the canvas is
+                // released.
+                Loaded += (sender, e) => System.Windows.Media.CompositionTarget.Rendering += MoveRaindrop;
+                Unloaded += (sender, e) => System.Windows.Media.CompositionTarget.Rendering -= MoveRaindrop;
             }
         }
         private void MoveRaindrop(object sender, EventArgs e)
@@ -67,7 +70,7 @@ namespace FenleFen
                     Canvas.SetLeft(this, rand.Next(-50, (int)stageWidth));
                     Canvas.SetTop(this, rand.Next((int)stageHeight));
                     this.Opacity = 0;
-                    speed = rand.Next(10) / 700d;
+                    speed = rand.Next(1, 10) / 700d;
                     // This moves the count from 10 to 11, so the relocation runs once. Ten more
                     // twinkles then pass the limit of 20.
                     count++;
