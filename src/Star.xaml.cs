@@ -10,7 +10,6 @@ namespace FenleFen
     /// </summary>
     public partial class Star : UserControl
     {
-        private static Random ranNum = new Random();
         private double stageWidth = 350;
         private double stageHeight = 200;
         private double speed;
@@ -40,11 +39,11 @@ namespace FenleFen
             {
                 // Subscribed only while the star is on screen, so a star cleared from the canvas is
                 // released.
-                Loaded += (sender, e) => System.Windows.Media.CompositionTarget.Rendering += MoveRaindrop;
-                Unloaded += (sender, e) => System.Windows.Media.CompositionTarget.Rendering -= MoveRaindrop;
+                Loaded += (sender, e) => System.Windows.Media.CompositionTarget.Rendering += Twinkle;
+                Unloaded += (sender, e) => System.Windows.Media.CompositionTarget.Rendering -= Twinkle;
             }
         }
-        private void MoveRaindrop(object sender, EventArgs e)
+        private void Twinkle(object sender, EventArgs e)
         {
             if (Enabled)
             {
