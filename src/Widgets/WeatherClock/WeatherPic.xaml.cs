@@ -21,7 +21,7 @@ namespace FenleFen.Widgets.WeatherClock
 		/// ends, so a second FlipWeatherPic call before then replaces it and only the newest state
 		/// comes in.
 		/// </summary>
-		int n = 1;
+		int nextState = 1;
         public WeatherPic()
         {
             this.InitializeComponent();
@@ -205,11 +205,11 @@ namespace FenleFen.Widgets.WeatherClock
 
 		/// <summary>
 		/// A flip has two steps. The out storyboard for the current state plays first, and its
-		/// Completed handler (wired in XAML on every *_Out storyboard) brings in n.
+		/// Completed handler (wired in XAML on every *_Out storyboard) brings in nextState.
 		/// </summary>
 		public void FlipWeatherPic(int n)
 		{
-			this.n = n;
+			nextState = n;
 			FlipWeatherOut(lastAnim);
 		}
 
@@ -265,19 +265,19 @@ namespace FenleFen.Widgets.WeatherClock
 		{
 			// Single-picture states load their image here, before Anim_In starts. Layered states
 			// load their images inside their own AnimN_In method.
-			if (n != 1 && n != 3 && n != 4 && n != 6 && n != 7 && n != 12 && n != 13 )
+			if (nextState != 1 && nextState != 3 && nextState != 4 && nextState != 6 && nextState != 7 && nextState != 12 && nextState != 13 )
 			{
 				// This clears any cloud or rain images from a layered previous state, so none are
 				// left behind under the new picture.
 				Resetlayers();
 				// File names are padded to two digits: 5 gives m_weather_05.png and 15 gives
 				// m_weather_15.png.
-				if (n < 10)
-					Image.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "m_weather_0" + n.ToString() + ".png"));
+				if (nextState < 10)
+					Image.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "m_weather_0" + nextState.ToString() + ".png"));
 				else
-					Image.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "m_weather_" + n.ToString() + ".png"));
+					Image.Source = new BitmapImage(new Uri(WeatherClockWidget.path + "\\Widgets\\WeatherClock\\Resources\\Weather\\" + "m_weather_" + nextState.ToString() + ".png"));
 			}
-			FlipWeatherIn(n);
+			FlipWeatherIn(nextState);
 		}
 
 		private void Storyboard_Completed_1(object sender, EventArgs e)
