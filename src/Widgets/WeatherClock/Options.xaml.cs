@@ -67,25 +67,25 @@ namespace FenleFen.Widgets.WeatherClock {
         /// Runs on a worker thread. Every change to a control goes through its Dispatcher, while
         /// the provider lookup runs on the worker thread.
         /// </summary>
-        private void GetLocation(string l) {
-            SearchProgress.Dispatcher.Invoke((System.Action)(() => {
+        private void GetLocation(string query) {
+            SearchProgress.Dispatcher.Invoke(() => {
                 SearchProgress.Visibility = System.Windows.Visibility.Visible;
-            }));
+            });
 
             // A new search clears the selection too, so clicking the result at the old index selects
             // the new place.
-            SearchResults.Dispatcher.Invoke((System.Action)(() => {
+            SearchResults.Dispatcher.Invoke(() => {
                 results.Clear();
                 SearchResults.Children.Clear();
                 _selectedIndex = -1;
-            }));
+            });
 
-            var result = widget.currentProvider.GetLocation(l);
+            var result = widget.currentProvider.GetLocation(query);
 
             // Items are added one at a time in the provider's order, so a later click maps to the
             // matching entry in results.
             foreach (var location in result) {
-                SearchResults.Dispatcher.Invoke((System.Action)(() => {
+                SearchResults.Dispatcher.Invoke(() => {
                     LocationItem li = new LocationItem();
                     li.Header = location.City;
                     // Read on the UI thread, so Order is the position the item takes when it is
@@ -94,12 +94,12 @@ namespace FenleFen.Widgets.WeatherClock {
                     li.MouseLeftButtonDown += new MouseButtonEventHandler(item_MouseLeftButtonDown);
                     results.Add(location);
                     SearchResults.Children.Add(li);
-                }));
+                });
             }
 
-            SearchProgress.Dispatcher.Invoke((System.Action)(() => {
+            SearchProgress.Dispatcher.Invoke(() => {
                 SearchProgress.Visibility = System.Windows.Visibility.Hidden;
-            }));
+            });
 
         }
 
@@ -135,8 +135,8 @@ namespace FenleFen.Widgets.WeatherClock {
             System.Reflection.AssemblyName assemblyName = assembly.GetName();
             string strMajor = assemblyName.Version.Major.ToString();
             string strMinor = assemblyName.Version.Minor.ToString();
-            string builder = assemblyName.Version.Build.ToString();
-            VersionString.Text = string.Format("Version {0}.{1} Build {2} Alpha", strMajor, strMinor, builder);
+            string strBuild = assemblyName.Version.Build.ToString();
+            VersionString.Text = string.Format("Version {0}.{1} Build {2} Alpha", strMajor, strMinor, strBuild);
 
             TranslatedBy.Text = "Translated by " + LocaleManager.GetLocaleAuthor(WeatherClockWidget.path + "\\Widgets\\WeatherClock", WeatherClockWidget.sett.locale);
 

@@ -88,7 +88,7 @@ namespace FenleFen.Widgets.WeatherClock
                     sett.locationcode = found[0].Code;
                 }
                 WeatherProvider.Weather weather = currentProvider.GetWeather(sett.locationcode);
-                Dispatcher.Invoke((Action)(() => ShowWeather(weather)));
+                Dispatcher.Invoke(() => ShowWeather(weather));
             }
             catch (Exception e)
             {
